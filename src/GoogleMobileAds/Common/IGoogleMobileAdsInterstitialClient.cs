@@ -1,0 +1,16 @@
+using GoogleMobileAds.Api;
+
+namespace GoogleMobileAds.Common {
+	internal interface IGoogleMobileAdsInterstitialClient {
+		void CreateInterstitialAd(string adUnitId);
+		void LoadAd(AdRequest request);
+		bool IsLoaded();
+		void ShowInterstitial();
+		void DestroyInterstitial();
+
+		/// <summary>
+		/// Passes the purchase listener and Android key to the interstitial.
+		/// </summary>
+		void SetInAppPurchaseParams(IInAppPurchaseListener listener, string androidPublicKey);
+	}
+}

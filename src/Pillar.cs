@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays the Animator's up trigger once triggered; needs an Animator on the same object.
+/// </summary>
+public class Pillar : ActionObject
+{
+    protected override void DoAction()
+    {
+        base.DoAction();
+        GetComponent<Animator>().SetTrigger("up");
+    }
+}

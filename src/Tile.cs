@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker base class for tile behaviours.
+/// </summary>
+public class Tile : MonoBehaviour {
+}
