@@ -84,6 +84,7 @@ public class MainController : BaseController {
         }
 
         UpdateShieldUI();
+        ScheduleBonus();
 
         UnityAds.instance.onCompleteRewaredAd += OnCompleteRewardedAd;
 
@@ -250,6 +251,8 @@ public class MainController : BaseController {
             // Spending the last shield records the action time for the shield bonus.
             if(balance == 1){
                 CUtils.SetActionTime(ACTION);
+                Utils.SetBonusReceive(false);
+                ScheduleBonus();
             }
 
             usingShield = true;
@@ -365,6 +368,23 @@ public class MainController : BaseController {
                 GoogleAnalyticsV3.instance.LogEvent("Uncategorized", "Received award", gameInfo.packageName, 0);
             }
         }
+    }
+
+    /// <summary>
+    /// OnClockComplete runs DURATION seconds after the last shield was spent, once for that countdown,
+    /// also when the scene has been loaded again since.
+    /// </summary>
+    private void ScheduleBonus(){
+        double spentTime = CUtils.GetActionTime(ACTION);
+        if(spentTime < 0 || Utils.IsBonusReceived()){
+            return;
+        }
+
+        Timer.Schedule(this, (float)System.Math.Max(0, DURATION - (CUtils.GetCurrentTime() - spentTime)), () => {
+            if(CUtils.GetActionTime(ACTION) == spentTime && !Utils.IsBonusReceived()){
+                OnClockComplete();
+            }
+        });
     }
 
     void OnClockComplete(){
