@@ -121,70 +121,47 @@ public static class GameScene
     static GameObject BuildLevel()
     {
         GameObject level = new GameObject("Level") { isPrefab = true };
-        Transform s = Section(level, 0);
-        Floor(s, -5, 10);
-        Diamond(s, 6);
-
-        s = Section(level, 10);
-        Floor(s, 10, 20);
-        Diamond(s, 13);
+        Transform s = Section(level, 0, -5, 6);
+        s = Section(level, 10, 10, 13);
         Obstacle<Bomb>(s, 2, -3.5f, 16);
-
-        s = Section(level, 20);
-        Floor(s, 20, 30);
-        Diamond(s, 23);
+        s = Section(level, 20, 20, 23);
         Obstacle<Box>(s, 2, 0.5f, 24).deltaY = 1;
         Obstacle<BoxShooter>(s, -2, 0.5f, 27).deltaY = 1;
-
-        s = Section(level, 30);
-        Floor(s, 30, 40);
-        Diamond(s, 33);
+        s = Section(level, 30, 30, 33);
         Cannon cannon = Obstacle<Cannon>(s, -2.5f, 0.5f, 35);
         cannon.shootPosition = Part("Muzzle", cannon.transform, new Vector3(-2.5f, 0.5f, 35.6f), Vector3.one).transform;
         Obstacle<Hammer>(s, 2, 0.5f, 38);
-
-        s = Section(level, 40);
-        Floor(s, 40, 50);
-        Diamond(s, 43);
+        s = Section(level, 40, 40, 43);
         Obstacle<Hammer2>(s, 2, 0.5f, 44);
         Obstacle<MyTree>(s, -2, 0.5f, 47, typeof(Animator));
         Obstacle<Pillar>(s, 2, 0.5f, 49, typeof(Animator));
-
-        s = Section(level, 50);
-        Floor(s, 50, 60);
+        s = Section(level, 50, 50);
         Obstacle<Tower>(s, -2, 0.5f, 53, typeof(Animator));
         Obstacle<Weights>(s, 2, 0.5f, 57, typeof(Animator));
-
-        s = Section(level, 60);
-        Floor(s, 60, 70);
+        s = Section(level, 60, 60);
         Part("Moving Tile", s, new Vector3(-4.5f, -0.5f, 65), new Vector3(2, 1, 2), typeof(Collider), typeof(TileMoving))
             .GetComponent<TileMoving>().delta = new Vector3(-2, 0, 0);
 
-        s = Section(level, 70);
-        Floor(s, 70, 78);
+        s = Section(level, 70, 70, 0, 78);
         GameObject fall = Part("Falling Tile", s, new Vector3(0, 0, 79), Vector3.one, typeof(TileFall));
         fall.GetComponent<TileFall>().fallSpeed = 10;
         Part("Tile", fall.transform, new Vector3(0, -0.5f, 79), new Vector3(6, 1, 2), typeof(Collider)).tag = "TileFall";
         Obstacle<Tire>(fall.transform, 3.5f, 0.5f, 79);
 
-        s = Section(level, 80);
+        s = Section(level, 80, 82);
         GameObject drop = Part("Drop Tiles", s, new Vector3(0, 0, 81), Vector3.one, typeof(DropTiles));
         for (int i = 0; i < 2; i++)
         {
             Part("Drop Tile", drop.transform, new Vector3(0, -0.5f, 80.5f + i), new Vector3(6, 1, 1), typeof(Collider), typeof(TileDrop)).tag = "TileDrop";
         }
-        Floor(s, 82, 90);
 
-        s = Section(level, 90);
-        Floor(s, 90, 93);
-        GameObject pusher = Part("Pusher", s, new Vector3(0, -0.5f, 94), new Vector3(6, 1, 2), typeof(Collider), typeof(Pusher));
-        pusher.tag = "Pusher";
+        s = Section(level, 90, 90, 0, 93);
+        GameObject pusher = Tile("Pusher", s, 94, typeof(Pusher));
         pusher.GetComponent<Pusher>().pushHeight = 0.5f;
         pusher.GetComponent<Pusher>().pushTime = 0.3f;
 
         // A gap at z 105 to 107 that the platform on the left slides into once the ball crosses its Narrow.
-        s = Section(level, 100);
-        Floor(s, 100, 105);
+        s = Section(level, 100, 100, 0, 105);
         Floor(s, 107, 110);
         Platform platform = Part("Platform", s, new Vector3(-2, -0.5f, 106), new Vector3(2, 1, 2), typeof(Collider), typeof(Platform)).GetComponent<Platform>();
         platform.direction = Platform.MoveDirection.Right;
@@ -192,27 +169,26 @@ public static class GameScene
         platform.narrow = Part("Narrow Mark", platform.transform, new Vector3(-2, 0.1f, 106), Vector3.one);
         platform.narrowBright = Part("Narrow Mark Bright", platform.transform, new Vector3(-2, 0.1f, 106), Vector3.one);
         GameObject triggers = Part("Triggers", platform.transform, new Vector3(-2, 0, 102.5f), Vector3.one);
-        GameObject narrow = Part("Narrow", triggers.transform, new Vector3(0, 0.5f, 102.5f), new Vector3(6, 1, 0.5f), typeof(Collider));
-        narrow.tag = "Narrow";
-        narrow.GetComponent<Collider>().isTrigger = true;
+        Trigger("Narrow", triggers.transform, new Vector3(0, 0.5f, 102.5f), new Vector3(6, 1, 0.5f));
         Part("Auto Platform", s, new Vector3(5, -0.5f, 108), new Vector3(2, 1, 2), typeof(Collider), typeof(Platform)).GetComponent<Platform>().isAuto = true;
 
-        s = Section(level, 110);
-        Part("End Tile", s, new Vector3(0, -0.5f, 111), new Vector3(6, 1, 2), typeof(Collider)).tag = "EndTile";
-        Floor(s, 112, 120);
-
-        s = Section(level, 120);
-        Floor(s, 120, 130);
-
-        s = Section(level, 130);
-        Floor(s, 130, 140);
-        GameObject portal = Part("Portal", s, new Vector3(0, 0.5f, 135), new Vector3(6, 1, 1), typeof(Collider), typeof(Portal));
-        portal.tag = "Portal";
-        portal.GetComponent<Collider>().isTrigger = true;
+        Tile("EndTile", Section(level, 110, 112), 111);
+        Section(level, 120, 120);
+        Trigger("Portal", Section(level, 130, 130), new Vector3(0, 0.5f, 135), new Vector3(6, 1, 1)).AddComponent<Portal>();
         return level;
     }
 
-    static Transform Section(GameObject level, float z) => Part("Section " + z, level.transform, new Vector3(0, 0, z), Vector3.one).transform;
+    /// <summary>A section at z with a floor from fromZ to toZ (its end by default) and a diamond at diamondZ.</summary>
+    static Transform Section(GameObject level, float z, float fromZ, float diamondZ = 0, float toZ = 0)
+    {
+        Transform section = Part("Section " + z, level.transform, new Vector3(0, 0, z), Vector3.one).transform;
+        Floor(section, fromZ, toZ == 0 ? z + 10 : toZ);
+        if (diamondZ != 0)
+        {
+            Trigger("Diamond", section, new Vector3(0, 0.5f, diamondZ), Vector3.one);
+        }
+        return section;
+    }
 
     static GameObject Part(string name, Transform parent, Vector3 position, Vector3 scale, params Type[] types)
     {
@@ -230,11 +206,21 @@ public static class GameScene
     static void Floor(Transform section, float fromZ, float toZ) =>
         Part("Tile", section, new Vector3(0, -0.5f, (fromZ + toZ) / 2), new Vector3(6, 1, toZ - fromZ), typeof(Collider));
 
-    static void Diamond(Transform section, float z)
+    /// <summary>A 6 by 2 tile, tagged with its name, centred at z.</summary>
+    static GameObject Tile(string tag, Transform parent, float z, params System.Type[] types)
     {
-        GameObject diamond = Part("Diamond", section, new Vector3(0, 0.5f, z), Vector3.one, typeof(Collider));
-        diamond.tag = "Diamond";
-        diamond.GetComponent<Collider>().isTrigger = true;
+        GameObject tile = Part(tag, parent, new Vector3(0, -0.5f, z), new Vector3(6, 1, 2), types);
+        tile.AddComponent<Collider>();
+        tile.tag = tag;
+        return tile;
+    }
+
+    static GameObject Trigger(string tag, Transform parent, Vector3 position, Vector3 scale)
+    {
+        GameObject trigger = Part(tag, parent, position, scale);
+        trigger.AddComponent<Collider>().isTrigger = true;
+        trigger.tag = tag;
+        return trigger;
     }
 
     /// <summary>An obstacle on the Item layer: touching it fails the run.</summary>

@@ -16,10 +16,9 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length > 0 && !words[0].StartsWith("#"))
+            if (line.Trim().Length > 0 && !line.StartsWith("#"))
             {
-                Do(words);
+                Do(line);
                 Show(line.Trim());
             }
         }
@@ -33,8 +32,10 @@ public static class Program
 
     static float Number(string[] words, int index) => float.Parse(words[index], CultureInfo.InvariantCulture);
 
-    static void Do(string[] words)
+    /// <summary>Carries out one command of the player's input.</summary>
+    public static void Do(string line)
     {
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         switch (words[0])
         {
             case "wait": Engine.Run(Number(words, 1)); break;

@@ -75,10 +75,27 @@ namespace UnityEngine
         public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
         internal bool IsLive => !destroyed && !transform.root.gameObject.isPrefab;
 
+        /// <summary>Switching an object off stops the coroutines of its scripts and its children's.</summary>
         public void SetActive(bool value)
         {
             active = value;
             Engine.AwakeTree(this);
+            if (!value)
+            {
+                StopCoroutines();
+            }
+        }
+
+        void StopCoroutines()
+        {
+            foreach (Component component in components)
+            {
+                (component as MonoBehaviour)?.routines.RemoveAll(routine => routine.steps != null);
+            }
+            foreach (Transform child in transform)
+            {
+                child.gameObject.StopCoroutines();
+            }
         }
 
         public T GetComponent<T>() where T : class => GetComponent(typeof(T)) as T;
