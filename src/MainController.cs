@@ -381,7 +381,8 @@ public class MainController : BaseController {
         }
 
         Timer.Schedule(this, (float)System.Math.Max(0, DURATION - (CUtils.GetCurrentTime() - spentTime)), () => {
-            if(CUtils.GetActionTime(ACTION) == spentTime && !Utils.IsBonusReceived()){
+            // A later spend starts a new countdown, and this one no longer pays.
+            if(CUtils.GetActionTime(ACTION) == spentTime){
                 OnClockComplete();
             }
         });
