@@ -69,8 +69,7 @@ public class iTween : MonoBehaviour
         {
             if (component is iTween tween)
             {
-                tween.enabled = false;
-                Destroy(tween);
+                Stop(tween);
             }
         }
     }

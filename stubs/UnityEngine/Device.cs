@@ -27,7 +27,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         /// <summary>The first live, active camera tagged MainCamera.</summary>
-        public static Camera main => Engine.objects.Where(go => go.IsLive && go.activeInHierarchy && go.tag == "MainCamera")
+        public static Camera main => Engine.ActiveObjects().Where(go => go.tag == "MainCamera")
             .Select(go => go.GetComponent<Camera>()).FirstOrDefault(camera => camera != null);
 
         /// <summary>A plain linear map: 100 screen pixels to a world unit, from the camera's position.</summary>
@@ -195,7 +195,7 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>Whether the pointer is over an active UI rectangle.</summary>
-        public bool IsPointerOverGameObject() => Engine.objects.Any(go =>
-            go.IsLive && go.activeInHierarchy && go.transform is RectTransform rect && rect.Contains(Input.mousePosition));
+        public bool IsPointerOverGameObject() =>
+            Engine.ActiveObjects().Any(go => go.transform is RectTransform rect && rect.Contains(Input.mousePosition));
     }
 }

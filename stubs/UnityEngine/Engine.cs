@@ -63,7 +63,10 @@ namespace UnityEngine
             }
         }
 
-        static List<MonoBehaviour> LiveScripts() => objects.Where(go => go.IsLive && go.activeInHierarchy)
+        /// <summary>The objects in the scene that are switched on.</summary>
+        internal static IEnumerable<GameObject> ActiveObjects() => objects.Where(go => go.IsLive && go.activeInHierarchy);
+
+        static List<MonoBehaviour> LiveScripts() => ActiveObjects()
             .SelectMany(go => go.components.OfType<MonoBehaviour>()).Where(b => b.awoken && !b.destroyed).ToList();
 
         static void Frame()
@@ -73,7 +76,7 @@ namespace UnityEngine
             List<MonoBehaviour> scripts = LiveScripts();
             Each(scripts, b => { if (!b.started) { b.started = true; Send(b, "Start"); } }, false);
             Each(scripts, b => Send(b, "FixedUpdate"));
-            Physics.Step(objects.Where(go => go.IsLive && go.activeInHierarchy).SelectMany(go => go.components).ToList());
+            Physics.Step(ActiveObjects().SelectMany(go => go.components).ToList());
             Each(scripts, b => Send(b, "Update"));
             Each(scripts, RunRoutines);
             Each(scripts, b => Send(b, "LateUpdate"));
