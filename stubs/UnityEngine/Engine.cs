@@ -36,11 +36,7 @@ namespace UnityEngine
         /// <summary>Destroys every object, as loading a new scene does; the clock and PlayerPrefs go on.</summary>
         public static void UnloadScene()
         {
-            foreach (GameObject go in objects)
-            {
-                go.destroyed = true;
-                go.components.ForEach(c => c.destroyed = true);
-            }
+            objects.ForEach(DestroyNow);
             objects.Clear();
             destroyQueue.Clear();
         }
