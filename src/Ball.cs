@@ -109,6 +109,9 @@ public class Ball : MonoBehaviour {
                     y = beginFlyPositionY + 5 * origin;
                 }else {
                     isFlying = false;
+                    if (onEndFlying != null) {
+                        onEndFlying.Invoke();
+                    }
                 }
             }
             transformPosition.Set(transformPosition.x, y, transformPosition.z);

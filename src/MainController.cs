@@ -320,6 +320,7 @@ public class MainController : BaseController {
     }
 
     private void UpdateShopScreen(){
+        chosenPackageName = null;
         string promoteGsString = CPlayerPrefs.GetString("promoteGs");
         if(string.IsNullOrEmpty(promoteGsString)){
             installGameButton.SetActive(false);
@@ -342,6 +343,7 @@ public class MainController : BaseController {
             installGameButton.SetActive(false);
             return;
         }
+        installGameButton.SetActive(true);
     }
 
     /// <summary>

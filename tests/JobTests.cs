@@ -118,6 +118,12 @@ public class JobTests : GameTest
         Assert.Equal(0, platform.transform.position.x, 3);
         Assert.Equal(0.5f, BallAt.y, 3);
         Assert.False(fall.gameObject.activeSelf);
+        int ended = 0;
+        Play("retry");
+        RollTo(97);
+        Ball.instance.onEndFlying += () => ended++;
+        Play("right 0.5", "wait 0.5");
+        Assert.Equal(1, ended);
     }
 
     [Fact]

@@ -83,9 +83,12 @@ public class RuleTests : GameTest
     [Fact]
     public void EveryPromotedGameInstalledHidesTheInstallButton()
     {
-        Play("install com.example.skyhop", "install com.example.tilerun", "press AddShield");
+        Play("install com.example.skyhop", "press AddShield", "press Back", "install com.example.tilerun", "press AddShield");
         Assert.True(Main.shopScreen.activeSelf);
         Assert.False(Main.installGameButton.activeSelf);
+        AndroidJavaObject.installedPackages.Clear(); // the player uninstalls both
+        Play("press Back", "press AddShield");
+        Assert.True(Main.installGameButton.activeSelf);
     }
 
     [Fact]
