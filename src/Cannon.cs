@@ -18,7 +18,7 @@ public class Cannon : ActionObject {
         int i = 0;
         
         while(i < 4 || MainCamera.instance.status == MainCamera.Status.Stop){
-            GameObject missile = (GameObject) Instantiate(MonoUtils.instance.cannonShootEffect
+            GameObject missile = Instantiate(MonoUtils.instance.cannonShootEffect
                                    , shootPosition.position, Quaternion.identity);
             // Each missile travels 60 units along the muzzle's forward over 4.5 seconds.
             iTween.MoveTo(missile, shootPosition.position + shootPosition.transform.forward * 60, 4.5f);
