@@ -104,9 +104,9 @@ public class Ball : MonoBehaviour {
             if (isFlying) {
                 // Flight follows a sine arc up to 5 units above the launch height and ends once
                 // the sine drops below -0.8, on the way down.
-                float origin = Mathf.Sin(flySpeed * (Time.time - beginFlyTime));
-                if (origin > -0.8f) {
-                    y = beginFlyPositionY + 5 * origin;
+                float sine = Mathf.Sin(flySpeed * (Time.time - beginFlyTime));
+                if (sine > -0.8f) {
+                    y = beginFlyPositionY + 5 * sine;
                 }else {
                     isFlying = false;
                     if (onEndFlying != null) {
