@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, where a fault would hide.</summary>
+/// <summary>The rules that play rests on, where a fault would hide.</summary>
 public class RuleTests : GameTest
 {
     static void HitTheBomb(int level = 0)

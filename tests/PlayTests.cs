@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job of the game, played through the example's scene and input.</summary>
-public class JobTests : GameTest
+/// <summary>One test for each thing the game does, played through the example's scene and input.</summary>
+public class PlayTests : GameTest
 {
     [Fact]
     public void LoadingPicksTheSavedLevelAndSetsUpTheScene()
